@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SocialPlatforms;
