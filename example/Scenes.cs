@@ -23,7 +23,7 @@ public static class Scenes
 		return go;
 	}
 
-	static Transform Place(string name, Transform parent, float x, float y, float z, string tag = "Untagged", float yaw = 0)
+	public static Transform Place(string name, Transform parent, float x, float y, float z, string tag = "Untagged", float yaw = 0)
 	{
 		Transform t = Asset(name, parent).transform;
 		t.localPosition = new Vector3(x, y, z);
@@ -32,7 +32,7 @@ public static class Scenes
 		return t;
 	}
 
-	static Airplane Plane(string name, Transform parent, int type)
+	public static Airplane Plane(string name, Transform parent, int type)
 	{
 		GameObject go = Asset(name, parent, typeof(Rigidbody), typeof(Airplane));
 		Airplane a = go.GetComponent<Airplane>();
@@ -72,7 +72,7 @@ public static class Scenes
 		Resources.Add("Missions/TouchTutorial2", Simple("Touch", 4, 0, 101));
 	}
 
-	static Objective Step(int type, int countdown = 30)
+	public static Objective Step(int type, int countdown = 30)
 	{
 		Objective o = new Objective();
 		o.type = type;
@@ -83,7 +83,7 @@ public static class Scenes
 		return o;
 	}
 
-	static Mission Root(string key, out Transform root)
+	public static Mission Root(string key, out Transform root)
 	{
 		root = Asset(key, null, typeof(Mission)).transform;
 		Mission m = root.GetComponent<Mission>();
@@ -118,7 +118,7 @@ public static class Scenes
 		return root.gameObject;
 	}
 
-	// take off, a waypoint, two enemy planes head-on, land on the far runway
+	// take off, a waypoint, two slower enemy planes ahead on the same course, land on the far runway
 	static GameObject Campaign()
 	{
 		Transform root;
@@ -136,18 +136,17 @@ public static class Scenes
 		fight.enemy = new Transform[2];
 		for (int i = 0; i < 2; i++) {
 			Airplane e = Plane("Enemy" + i, root, 1);
-			e.transform.localPosition = new Vector3(-20 + 40 * i, 300, 7000 + 150 * i);
-			e.transform.localRotation = Quaternion.Euler(0, 180, 0);
+			e.transform.localPosition = new Vector3(0, 300, 4000 + 600 * i);
 			e.tag = "AirR";
 			e.isAI = true;
-			e.spec = new float[] { 0.2f, 0.2f, 0.1f, 0.1f };
-			e.waypoint = new Transform[] { Place("Turn" + i, root, -20 + 40 * i, 300, -4000), Place("Back" + i, root, -20 + 40 * i, 300, 9000) };
+			e.spec = new float[] { 0, 0.2f, 0.1f, 0.1f };
+			e.waypoint = new Transform[] { Place("Away" + i, root, 0, 300, 30000) };
 			e.gameObject.SetActive(false);
 			fight.enemy[i] = e.transform;
 		}
 		fight.targets = fight.enemy;
 		Objective land = Step(10);
-		land.waypoint = Place("Runway", root, 0, 0, 10000, "Land");
+		land.waypoint = Place("Runway", root, 0, 0, 12000, "Land");
 		land.targets = new Transform[] { land.waypoint };
 		land.radius = 800;
 		m.objectives = new Objective[] { start, msgs, wp, fight, land, Step(101) };

@@ -70,6 +70,8 @@ public class Airplane : Target
 			GCtrl = FindObjectOfType(typeof(GameControl)) as GameControl;
 		if (!isAI && GCtrl != null && GCtrl.isReplay != 0)
 			LoadReplay();
+		if (isAI && !isMenu && body.velocity == Vector3.zero)
+			body.velocity = 0.7f * maxSpeed * transform.forward;
 	}
 	
 	public virtual void InitSpec (float speed, float handling, float armour, float firepower)
@@ -166,6 +168,8 @@ public class Airplane : Target
 		
 		float speed = Mathf.Max(0, Vector3.Dot(body.velocity, transform.forward));
 		knots = (int)(speed * 1.94f);
+		if (gearState == 0 && transform.position.y <= GroundOffset.y + 0.01f)
+			onGround = true;
 		
 		if (!manual)
 		{
@@ -264,6 +268,8 @@ public class Airplane : Target
 		}
 		
 		Vector3 v = speed * transform.forward;
+		if (!onGround && !isTurret && knots < 60)
+			v += 0.3f * (60 - knots) * Vector3.down;
 		if (onGround)
 			v = speed * new Vector3(transform.forward.x, 0, transform.forward.z).normalized;
 		else if (transform.position.y + v.y * dt <= GroundOffset.y)

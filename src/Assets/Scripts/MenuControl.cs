@@ -1102,7 +1102,7 @@ public class MenuControl : MonoBehaviour
 						break;
 					}
 				}
-				for (i=0; i<GameData.sceneUnlock.Length; i++) {
+				for (i=0; e != 4 && i<GameData.sceneUnlock.Length; i++) {
 					if (GameData.sceneUnlock[i].gameMode == gameMode
 					 && GameData.sceneUnlock[i].missionID == missionsPassed - 1) {
 						GameData.gameSave.sceneUnlock[i] = 1;
