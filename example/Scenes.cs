@@ -58,18 +58,15 @@ public static class Scenes
 		for (int i = 0; i < 3; i++)
 			Asset("bar" + i, hudTarget, typeof(RectTransform), typeof(Image));
 		radarTarget = Asset("radarTarget", null, typeof(RectTransform), typeof(Image)).transform;
-		for (int i = 0; i < 10; i++)
-			Resources.Add("Missions/Training" + (i + 1), Campaign());
+		GameObject campaign = Campaign(), free = Simple("Free", 8), survival = Survival(), touch = Simple("Touch", 4, 0, 101);
 		for (int i = 0; i < 20; i++) {
-			Resources.Add("Missions/Operation" + (i + 1), Campaign());
-			Resources.Add("Missions/ZeroRisk" + (i + 1), Campaign());
+			Resources.Add("Missions/Training" + (i + 1), campaign);
+			Resources.Add("Missions/Operation" + (i + 1), campaign);
+			Resources.Add("Missions/ZeroRisk" + (i + 1), campaign);
+			Resources.Add("Missions/Free" + (i + 1), free);
+			Resources.Add("Missions/Survival" + (i + 1), survival);
+			Resources.Add("Missions/TouchTutorial" + (i + 1), touch);
 		}
-		for (int i = 0; i < 6; i++) {
-			Resources.Add("Missions/Free" + (i + 1), Simple("Free", 8));
-			Resources.Add("Missions/Survival" + (i + 1), Survival());
-		}
-		Resources.Add("Missions/TouchTutorial1", Simple("Touch", 4, 0, 101));
-		Resources.Add("Missions/TouchTutorial2", Simple("Touch", 4, 0, 101));
 	}
 
 	public static Objective Step(int type, int countdown = 30)
@@ -146,7 +143,7 @@ public static class Scenes
 		}
 		fight.targets = fight.enemy;
 		Objective land = Step(10);
-		land.waypoint = Place("Runway", root, 0, 0, 12000, "Land");
+		land.waypoint = Place("Runway", root, 0, 0, 13000, "Land");
 		land.targets = new Transform[] { land.waypoint };
 		land.radius = 800;
 		m.objectives = new Objective[] { start, msgs, wp, fight, land, Step(101) };

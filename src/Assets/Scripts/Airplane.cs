@@ -178,7 +178,13 @@ public class Airplane : Target
 			{
 				foe = enemy != null ? enemy : (GCtrl != null && GCtrl.player != null ? GCtrl.player.transform : null);
 				if (foe != null)
-					goal = foe.position - chaseDistance * foe.forward;
+				{
+					// ahead of it by its speed, as the bullets fly; kept off when too near
+					float dist = (foe.position - transform.position).magnitude;
+					goal = foe.position + (foe.GetComponent<Rigidbody>() != null ? 0.001f * dist * foe.GetComponent<Rigidbody>().velocity : Vector3.zero);
+					if (dist < chaseDistance)
+						goal -= chaseDistance * foe.forward;
+				}
 			}
 			else if ((!isAI || ai_state == 2 || ai_state == 4) && waypoint.Length > 0 && waypoint[wp_i] != null)
 			{
@@ -203,13 +209,13 @@ public class Airplane : Target
 				if (isAI)
 					throttle = 0.8f;
 				Vector3 d = goal - transform.position;
-				if (height < 200 && d.normalized.y < 0.2f)
-					d.y = 0.3f * d.magnitude;
+				if (height < 150 && d.y < 0)
+					d.y = 0.2f * d.magnitude;
 				transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(d), turnRate * ai_strenthR * dt);
 			}
 			if (isAI)
 				gunOn = foe != null && IsFoe(foe.GetComponent<Target>()) && (foe.position - transform.position).magnitude < 500
-					&& Vector3.Angle(transform.forward, foe.position - transform.position) < 3 + 3 * ai_strenthP;
+					&& Vector3.Angle(transform.forward, goal - transform.position) < 3 * ai_strenthP;
 			fire = isAI && gunOn;
 		}
 		
