@@ -381,7 +381,7 @@ buttonDialReward: [ButtonCancel]");
 		game.hud_target_pb = hudTarget;
 		game.radar_target_pb = radarTarget;
 		Wire(game, "textInfo=4 ui_BH=4 hud_sprites=4 radar_sprites=5 ui_icon=5 ui_gearIcon=2 B=1 C=2", @"
-canvasControl: ui_speed ui_alt ui_weapon ui_gear ui_blood ui_eblood ui_stall GUI_cross mark ui_touchStick ui_throttle ui_gun ui_bomb ui_circle ui_msgbox textInfo radar ui_BH panelCalib ui_letterH ui_letterL
+canvasControl: ui_speed ui_alt ui_weapon ui_gear ui_blood ui_eblood ui_stall GUI_cross mark ui_touchStick ui_throttle ui_gun ui_bomb ui_circle ui_msgbox textInfo radar ui_BH panelCalib
 ui_msgbox: ui_msg
 ui_letterL: ui_msgCine
 canvasResult: textMissionTime textDistance textBonus textReward ui_result

@@ -21,7 +21,7 @@ public class GameText : MonoBehaviour
 		};
 		tarrMissions = new string[] {
 			"Campaign=Take off from the runway.\n|Full throttle, then pull up.|Keep the wings level.\nHead for the waypoint.\nEnemy planes ahead!\nNow land on the runway: gear down, throttle off.",
-			"Survival=Survive as many waves as you can.",
+			"Survival=Survive as many waves as you can.\nGet ready.",
 			"Free=Fly where you like.",
 			"Touch=\n|The left half of the screen is your stick.|Slide right to roll right, up to pull up.\nFly through the waypoint."
 		};
