@@ -107,6 +107,37 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void HidesBringsBackAndFollowsAPlane()
+	{
+		using (Play p = new Play()) {
+			Transform root;
+			Mission m = Scenes.Root("Show", out root);
+			Airplane e = Scenes.Plane("Guest", root, 1);
+			e.transform.localPosition = new Vector3(0, 500, 1500);
+			e.isAI = true;
+			e.tag = "AirG";
+			Objective hide = Scenes.Step(5, 10), back = Scenes.Step(5, 10), follow = Scenes.Step(13, 30), go = Scenes.Step(9, 10);
+			hide.enemy = back.enemy = follow.enemy = go.enemy = new Transform[] { e.transform };
+			back.gearState = 1;
+			PlayMission(p, m, hide, back, follow, go, Scenes.Step(8));
+			Airplane guest = Play.Ctrl.objectives[1].enemy[0].GetComponent<Airplane>();
+			Assert.False(guest.gameObject.activeSelf);
+			while (Play.Ctrl.obj_index < 3)
+				Game.Frames(1);
+			Assert.True(guest.gameObject.activeSelf);
+			Assert.True(guest.knots > 100);
+			Assert.Equal(3, Play.Ctrl.GameCam.CineCamMode);
+			Assert.Same(guest.transform, Play.Ctrl.GameCam.target);
+			Assert.Equal(6, guest.ai_state);
+			while (Play.Ctrl.obj_index < 4)
+				Game.Frames(1);
+			Assert.Equal(0, Play.Ctrl.GameCam.CameraMode);
+			Assert.Same(Play.Player.transform, Play.Ctrl.GameCam.target);
+			Assert.Equal(4, guest.ai_state);
+		}
+	}
+
+	[Fact]
 	public void FailsOnALostCriticalUnitTheAltitudeLimitOrTheClock()
 	{
 		using (Play p = new Play()) {
@@ -194,6 +225,7 @@ public class MissionTests
 			p.Do("ButtonBack", "ButtonSurvival 10", "ButtonScene 0", "ButtonStart", "wait 360");
 			Assert.Contains("textTitle: Survival", p.Do("UIFinish"));
 			p.Do("ButtonBack", "ButtonBack");
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<JSInterface>());
 			p.StartCampaign(0);
 			p.Do("wait 60", "UIRetry");
 			Assert.Equal(0, Play.Ctrl.obj_index);

@@ -196,6 +196,8 @@ public class Airplane : Target
 			{
 				foe = GCtrl != null && GCtrl.player != null ? GCtrl.player.transform : null;
 				if (foe != null)
+					goal = foe.position;
+				if (foe != null)
 					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(foe.position - transform.position), turnRate * dt);
 				speed = 0;
 			}
