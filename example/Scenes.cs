@@ -89,28 +89,35 @@ public static class Scenes
 		return m;
 	}
 
-	// start in the air heading north, then the given steps (a waypoint ahead for type 0)
+	// a start in the air heading north, gear up
+	public static Objective AirStart(Transform root, float height)
+	{
+		Objective start = Step(100);
+		start.initTrans = Place("Start", root, 0, height, 0);
+		start.initVel = new Vector3(0, 0, 120);
+		start.throttle = 0.8f;
+		start.gearState = 1;
+		return start;
+	}
+
+	static Objective Waypoint(Transform root, float height, float z)
+	{
+		Objective o = Step(0);
+		o.waypoint = Place("Waypoint", root, 0, height, z, "WP");
+		o.waypoint.gameObject.SetActive(false);
+		o.targets = new Transform[] { o.waypoint };
+		o.radius = 300;
+		return o;
+	}
+
+	// start in the air, then the given steps (a waypoint ahead for type 0)
 	static GameObject Simple(string key, params int[] types)
 	{
 		Transform root;
 		Mission m = Root(key, out root);
-		List<Objective> steps = new List<Objective>();
-		Objective start = Step(100);
-		start.initTrans = Place("Start", root, 0, 400, 0);
-		start.initVel = new Vector3(0, 0, 120);
-		start.throttle = 0.8f;
-		start.gearState = 1;
-		steps.Add(start);
-		foreach (int type in types) {
-			Objective o = Step(type, 90);
-			if (type == 0) {
-				o.waypoint = Place("Waypoint", root, 0, 400, 2500, "WP");
-				o.waypoint.gameObject.SetActive(false);
-				o.targets = new Transform[] { o.waypoint };
-				o.radius = 300;
-			}
-			steps.Add(o);
-		}
+		List<Objective> steps = new List<Objective> { AirStart(root, 400) };
+		foreach (int type in types)
+			steps.Add(type == 0 ? Waypoint(root, 400, 2500) : Step(type, 90));
 		m.objectives = steps.ToArray();
 		return root.gameObject;
 	}
@@ -124,11 +131,7 @@ public static class Scenes
 		start.initTrans = Place("Start", root, 0, 0, 0);
 		start.gearState = 2;
 		Objective msgs = Step(4, 90);
-		Objective wp = Step(0);
-		wp.waypoint = Place("Waypoint", root, 0, 300, 3000, "WP");
-		wp.waypoint.gameObject.SetActive(false);
-		wp.targets = new Transform[] { wp.waypoint };
-		wp.radius = 300;
+		Objective wp = Waypoint(root, 300, 3000);
 		Objective fight = Step(1);
 		fight.enemy = new Transform[2];
 		for (int i = 0; i < 2; i++) {
@@ -156,12 +159,7 @@ public static class Scenes
 	{
 		Transform root;
 		Mission m = Root("Survival", out root);
-		Objective start = Step(100);
-		start.initTrans = Place("Start", root, 0, 500, 0);
-		start.initVel = new Vector3(0, 0, 120);
-		start.throttle = 0.8f;
-		start.gearState = 1;
-		m.objectives = new Objective[] { start, Step(7, 150), Step(6) };
+		m.objectives = new Objective[] { AirStart(root, 500), Step(7, 150), Step(6) };
 		m.enemyTrans = new Transform[] { Place("Spawn0", root, 0, 500, 2500, "Untagged", 180), Place("Spawn1", root, -500, 600, 3000, "Untagged", 180), Place("Spawn2", root, 500, 600, 3000, "Untagged", 180) };
 		SurvivalWave easy = new SurvivalWave { enemyCount = 2, planeID = new int[] { 1, 2 }, transID = new int[] { 0, 1 }, ai_strenth = new float[] { 0, 0 }, planeSpec = new float[] { 0.1f, 0.1f } };
 		SurvivalWave hard = new SurvivalWave { enemyCount = 3, planeID = new int[] { 3, 4, 5 }, transID = new int[] { 0, 1, 2 }, ai_strenth = new float[] { 1, 1, -1 }, planeSpec = new float[] { 0.3f, 0.3f, 0.3f } };
@@ -201,7 +199,7 @@ public static class Scenes
 				made[name] = go.transform;
 				values.SetValue(e == typeof(Transform) || e == typeof(RectTransform) ? go.transform : go.AddComponent(e), i);
 			}
-			if (n > 1 || f.FieldType.IsArray)
+			if (f.FieldType.IsArray)
 				made[f.Name] = null;
 			f.SetValue(c, f.FieldType.IsArray ? values : values.GetValue(0));
 		}

@@ -1,7 +1,7 @@
 // the game's jobs, played from the menu into scene 2
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
+using UnityEngine.UI;
 using Xunit;
 
 public class GameTests
@@ -15,16 +15,6 @@ public class GameTests
 		Play.Stick(0, 0.6f);
 		p.Do("wait 30", "UIGear");
 		p.Fly(300, 150);
-	}
-
-	// an enemy plane of the example's planes where the test puts it
-	static Airplane Enemy(Vector3 position, int state)
-	{
-		Airplane e = UnityEngine.Object.Instantiate(Play.Ctrl.airplanes[1], position, Quaternion.identity);
-		e.tag = "AirR";
-		e.isAI = true;
-		e.ai_state = state;
-		return e;
 	}
 
 	[Fact]
@@ -110,8 +100,18 @@ public class GameTests
 			p.StartCampaign(0);
 			TakeOff(p);
 			Assert.Contains("textInfo2: DISTANCE", Game.Screen());
-			p.Do("UIGunDown");
-			p.Fly(300, 1500);
+			Assert.Single(Play.Ctrl.hud_targets);
+			Assert.Same(Play.Ctrl.radar_sprites[0], Play.Ctrl.radar_targets[0].GetComponent<Image>().sprite);
+			Assert.True(Play.Ctrl.radar_targets[0].localPosition.y > 0);
+			Assert.True(Play.Ctrl.GUI_cross.localPosition.magnitude < 50);
+			// fire while the crosshair is red
+			for (int i = 0; i < 3000 && Play.Ctrl.obj_index < 4; i++) {
+				p.Fly(300, 1);
+				if (Play.Ctrl.GUI_cross.GetComponent<Image>().color.g == 0)
+					Play.Ctrl.UIGunDown();
+				else
+					Play.Ctrl.UIGunUp();
+			}
 			Assert.Equal(4, Play.Ctrl.obj_index);
 			Assert.Equal(2, Save.planeKills);
 			p.Do("UIGunUp", "UIGear", "ui_throttle 0.4");
@@ -141,7 +141,7 @@ public class GameTests
 			TakeOff(p);
 			Assert.Contains("ui_weapon: 8", p.Do("UISwitch"));
 			Transform t = Play.Player.transform;
-			Airplane e = Enemy(t.position + 600 * t.forward, 6);
+			Airplane e = Play.Spawn(t.position + 600 * t.forward, "AirR", 6);
 			e.transform.rotation = t.rotation;
 			p.Do("UIBomb", "UIBomb", "wait 1");
 			Assert.True(e.isDead);
@@ -183,7 +183,7 @@ public class GameTests
 			p.StartCampaign(0);
 			TakeOff(p);
 			Transform t = Play.Player.transform;
-			Airplane e = Enemy(t.position - 300 * t.forward, 3);
+			Airplane e = Play.Spawn(t.position - 300 * t.forward, "AirR", 3);
 			e.transform.rotation = t.rotation;
 			e.InitSpec(0.8f, 0.8f, 0.8f, 0.8f);
 			p.Fly(300, 30);

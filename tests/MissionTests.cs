@@ -13,12 +13,7 @@ public class MissionTests
 	// a mission made here: a start in the air, then these steps; it stands for the last mission of campaign 2
 	static void PlayMission(Play p, Mission m, params Objective[] steps)
 	{
-		Objective start = Scenes.Step(100);
-		start.initTrans = Scenes.Place("Start", m.transform, 0, 400, 0);
-		start.initVel = new Vector3(0, 0, 120);
-		start.throttle = 0.8f;
-		start.gearState = 1;
-		List<Objective> all = new List<Objective> { start };
+		List<Objective> all = new List<Objective> { Scenes.AirStart(m.transform, 400) };
 		all.AddRange(steps);
 		m.objectives = all.ToArray();
 		UnityEngine.Object old = Resources.Load("Missions/ZeroRisk20");

@@ -23,6 +23,16 @@ public class Play : IDisposable
 	public static GameControl Ctrl { get { return UnityEngine.Object.FindObjectOfType<GameControl>(); } }
 	public static Airplane Player { get { return Ctrl.player; } }
 
+	// a plane of the game's planes where the test puts it, flown by the AI
+	public static Airplane Spawn(Vector3 position, string tag, int state)
+	{
+		Airplane a = UnityEngine.Object.Instantiate(Ctrl.airplanes[1], position, Quaternion.identity);
+		a.tag = tag;
+		a.isAI = true;
+		a.ai_state = state;
+		return a;
+	}
+
 	// the commands of the start, then the screen
 	public string Do(params string[] commands)
 	{

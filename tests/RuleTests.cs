@@ -7,15 +7,6 @@ public class RuleTests
 {
 	static GameSave Save { get { return GameData.gameSave; } }
 
-	static Airplane Spawn(Vector3 position, string tag, int state)
-	{
-		Airplane a = UnityEngine.Object.Instantiate(Play.Ctrl.airplanes[2], position, Quaternion.identity);
-		a.tag = tag;
-		a.isAI = true;
-		a.ai_state = state;
-		return a;
-	}
-
 	[Fact]
 	public void CrashesOnTheGroundWithTheGearUpAndFailsOutsideTheArea()
 	{
@@ -38,14 +29,14 @@ public class RuleTests
 		using (Play p = new Play()) {
 			p.Do("ButtonSurvival 20", "ButtonScene 0", "ButtonStart", "wait 360");
 			Transform t = Play.Player.transform;
-			Airplane enemy = Spawn(t.position + 900 * t.forward, "AirR", 6);
-			Airplane wingman = Spawn(t.position + 500 * t.forward + 30 * t.right, "AirG", 3);
+			Airplane enemy = Play.Spawn(t.position + 900 * t.forward, "AirR", 6);
+			Airplane wingman = Play.Spawn(t.position + 500 * t.forward + 30 * t.right, "AirG", 3);
 			wingman.enemy = enemy.transform;
 			p.Do("wait 300");
 			Assert.True(enemy.isDead);
 			Assert.False(Play.Player.isDead);
 			Assert.Equal(0, Save.planeKills);
-			Airplane turret = Spawn(t.position + 600 * t.forward + 20 * Vector3.up, "DotR", 2);
+			Airplane turret = Play.Spawn(t.position + 600 * t.forward + 20 * Vector3.up, "DotR", 2);
 			turret.transform.rotation = Quaternion.LookRotation(-t.forward);
 			turret.isTurret = true;
 			Vector3 at = turret.transform.position;
