@@ -29,11 +29,7 @@ namespace UnityEngine
 		public override string ToString() { return name; }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Clone.Of(original); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T copy = (T)Clone.Of(original, position, rotation);
-			return copy;
-		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone.Of(original, position, rotation); }
 
 		public static void Destroy(Object o)
 		{

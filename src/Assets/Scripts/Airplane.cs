@@ -196,9 +196,10 @@ public class Airplane : Target
 			{
 				foe = GCtrl != null && GCtrl.player != null ? GCtrl.player.transform : null;
 				if (foe != null)
+				{
 					goal = foe.position;
-				if (foe != null)
-					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(foe.position - transform.position), turnRate * dt);
+					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(goal - transform.position), turnRate * dt);
+				}
 				speed = 0;
 			}
 			else if (onGround)
@@ -268,16 +269,15 @@ public class Airplane : Target
 			transform.rotation = transform.rotation * Quaternion.Euler(-stick.y * turnRate * dt, 0, -2 * stick.x * turnRate * dt);
 			transform.rotation = Quaternion.AngleAxis(-transform.right.y * turnRate * dt, Vector3.up) * transform.rotation;
 		}
-		// a stall drops the nose
+		
+		Vector3 v = speed * transform.forward;
+		// a stall drops the nose and the plane
 		if (!onGround && !isTurret && knots < 60)
 		{
 			Vector3 f = transform.forward;
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(new Vector3(f.x, -1, f.z)), 25 * dt);
-		}
-		
-		Vector3 v = speed * transform.forward;
-		if (!onGround && !isTurret && knots < 60)
 			v += 0.3f * (60 - knots) * Vector3.down;
+		}
 		if (onGround)
 			v = speed * new Vector3(transform.forward.x, 0, transform.forward.z).normalized;
 		else if (transform.position.y + v.y * dt <= GroundOffset.y)
