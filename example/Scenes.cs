@@ -394,6 +394,7 @@ ui_stall: STALL
 textFail: MISSION FAILED
 canvasResult: MISSION COMPLETE
 canvasPause: PAUSED [ResumeGame] [AbortGame]
+canvasReplay: REPLAY [UICamera] (key Escape pauses)
 buttonDialFuel: [ButtonRefill] for 5 gold [ShowRewardedAd]
 buttonDialFuelFull: [ButtonCancel]
 buttonDialOK: [ButtonCancel]");

@@ -70,6 +70,15 @@ public class MenuTests
 			string screen = p.Do("ButtonCancel", "wait 100");
 			Assert.Contains("textTitle: Campaigns", screen);
 			Assert.Equal(0, PlayerPrefs.GetInt("MissionPassed"));
+			for (int i = 0; i < 5; i++)
+				Save.campaignSave[1].missionState[i] = 1;
+			GameData.SaveGame();
+			PlayerPrefs.SetInt("MissionPassed", 1);
+			PlayerPrefs.SetInt("GameMode", 1);
+			PlayerPrefs.SetInt("MenuID", 10);
+			PlayerPrefs.SetInt("MissionID1", 4);
+			p.Restart();
+			Assert.Contains("dialogTitle: Enjoying the game?", p.Do("wait 80"));
 		}
 	}
 

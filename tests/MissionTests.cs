@@ -244,7 +244,7 @@ public class MissionTests
 			p.Do("UIReplay");
 			Play.Stick(0, 0);
 			Assert.Equal(1, Play.Ctrl.isReplay);
-			Assert.True(Play.Ctrl.canvasReplay.gameObject.activeSelf);
+			Assert.Contains("canvasReplay: REPLAY [UICamera]", Game.Screen());
 			while (Play.Player.replay_i < 90)
 				Game.Frames(1);
 			Assert.True((there - Play.Player.transform.position).magnitude < 0.01f);

@@ -166,7 +166,7 @@ public static class GameData
 			planeData[i] = p;
 		}
 		
-		int[,] unlocks = {{-1, -1}, {0, 9}, {1, 4}, {1, 14}, {2, 4}, {2, 14}};
+		int[,] unlocks = {{-1, -1}, {0, 9}, {1, 9}, {1, 14}, {2, 9}, {2, 14}};
 		sceneUnlock = new SceneUnlock[6];
 		for (i=0; i<6; i++)
 		{
