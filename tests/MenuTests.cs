@@ -50,19 +50,26 @@ public class MenuTests
 		}
 	}
 
+	// the menu as the game leaves it when the campaign's first missions are done, the last of them just passed
+	static void Passed(Play p, int campaign, int count)
+	{
+		for (int i = 0; i < count; i++)
+			Save.campaignSave[campaign].missionState[i] = 1;
+		GameData.SaveGame();
+		PlayerPrefs.SetInt("MissionPassed", 1);
+		PlayerPrefs.SetInt("GameMode", campaign);
+		PlayerPrefs.SetInt("MenuID", 10);
+		PlayerPrefs.SetInt("MissionID" + campaign, count - 1);
+		p.Restart();
+	}
+
 	[Fact]
 	public void RewardsAPassedMissionWithGoldAndAScene()
 	{
 		using (Play p = new Play()) {
 			GameData.Init();
 			GameData.LoadGame();
-			for (int i = 0; i < 10; i++)
-				Save.campaignSave[0].missionState[i] = 1;
-			GameData.SaveGame();
-			PlayerPrefs.SetInt("MissionPassed", 1);
-			PlayerPrefs.SetInt("MenuID", 10);
-			PlayerPrefs.SetInt("MissionID0", 9);
-			p.Restart();
+			Passed(p, 0, 10);
 			Assert.Contains("dialogTitle: Campaign reward", p.Do("wait 80"));
 			Assert.Equal(40, Save.diamonds);
 			Assert.Contains("dialogTitle: New scene unlocked", p.Do("wait 30", "ButtonCancel"));
@@ -70,14 +77,7 @@ public class MenuTests
 			string screen = p.Do("ButtonCancel", "wait 100");
 			Assert.Contains("textTitle: Campaigns", screen);
 			Assert.Equal(0, PlayerPrefs.GetInt("MissionPassed"));
-			for (int i = 0; i < 5; i++)
-				Save.campaignSave[1].missionState[i] = 1;
-			GameData.SaveGame();
-			PlayerPrefs.SetInt("MissionPassed", 1);
-			PlayerPrefs.SetInt("GameMode", 1);
-			PlayerPrefs.SetInt("MenuID", 10);
-			PlayerPrefs.SetInt("MissionID1", 4);
-			p.Restart();
+			Passed(p, 1, 5);
 			Assert.Contains("dialogTitle: Enjoying the game?", p.Do("wait 80"));
 		}
 	}
