@@ -165,6 +165,13 @@ public class MenuTests
 			Assert.Equal(4, Save.planeSave[0].upgradeStage[0]);
 			Assert.Equal(0, Save.diamonds);
 			Assert.Contains("dialogTitle: Not enough gold", p.Do("ButtonBuyUpgradeGold 0"));
+			// two upgrades at once: finishing one charges its own price
+			p.Do("ButtonBuyUpgrade 1", "ButtonBuyUpgrade 2");
+			Save.planeSave[0].upgradeTime[1] = DateTime.UtcNow.AddHours(1).Ticks;
+			Save.diamonds = 20;
+			Assert.Contains("textUFPrice1: 7", p.Do("wait 30"));
+			p.Do("ButtonUpgradeFin 1");
+			Assert.Equal(13, Save.diamonds);
 		}
 	}
 

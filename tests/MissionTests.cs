@@ -143,6 +143,9 @@ public class MissionTests
 			Kill(Play.Ctrl.mission.criticals[0].transform);
 			Assert.Contains("ui_reason: A unit you had to keep was lost.", p.Do("wait 1"));
 			Assert.Same(Play.Ctrl.mission.criticals[0].transform, Play.Ctrl.GameCam.target);
+			PlayMission(p, m, Scenes.Step(8));
+			Play.Ctrl.mission.criticals[0] = null;
+			Assert.Contains("ui_reason: A unit you had to keep was lost.", p.Do("wait 1"));
 
 			m = Scenes.Root("Ceiling", out root);
 			Objective low = Scenes.Step(0);
@@ -157,7 +160,7 @@ public class MissionTests
 			PlayMission(p, m, clock);
 			Assert.Contains("textInfo0: TIME", Game.Screen());
 			Assert.Contains("ui_reason: Time is up.", p.Do("wait 65"));
-			Assert.Equal(3, Save.missionFails);
+			Assert.Equal(4, Save.missionFails);
 		}
 	}
 

@@ -296,6 +296,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
+		public bool useGravity = true; // kept: the stand-in adds no gravity
 	}
 
 	public class Collider : Behaviour { }

@@ -318,6 +318,7 @@ public class Airplane : Target
 		else if (drop && (sec_weapon == 2 || sec_weapon == 3) && bomb == null)
 		{
 			bomb = new GameObject("Bomb").AddComponent<Rigidbody>();
+			bomb.useGravity = false; // its fall is added below
 			bomb.transform.position = transform.position - 2 * transform.up;
 			bomb.velocity = v;
 			if (isPlayer)

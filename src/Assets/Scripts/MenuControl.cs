@@ -170,7 +170,7 @@ public class MenuControl : MonoBehaviour
 	public long diamonds;
 	public int fuel;
 	public long finishBD;
-	public long finishUD;
+	public long[] finishUD = new long[4];
 	public long startTicks;
 	public int frameCount;
 	public int rewardCount;
@@ -605,10 +605,10 @@ public class MenuControl : MonoBehaviour
 						span = new System.TimeSpan(GameData.gameSave.planeSave[j].upgradeTime[i] - System.DateTime.UtcNow.Ticks);
 						k = (int)span.TotalHours;
 						textUTime[i].text = menuText.tarrDynamic[18] + k.ToString("D2") + ":" + span.Minutes.ToString("D2") + ":" + span.Seconds.ToString("D2");
-						finishUD = (long)(2 * Mathf.Pow((float)span.TotalMinutes, 0.33f));
-						if (finishUD < 1)
-							finishUD = 1;
-						textUFPrice[i].text = finishUD.ToString("#,##0");
+						finishUD[i] = (long)(2 * Mathf.Pow((float)span.TotalMinutes, 0.33f));
+						if (finishUD[i] < 1)
+							finishUD[i] = 1;
+						textUFPrice[i].text = finishUD[i].ToString("#,##0");
 					}
 				}
 			}
@@ -1842,11 +1842,11 @@ public class MenuControl : MonoBehaviour
 	
 	public virtual void ButtonUpgradeFin (int sID)
 	{
-		if (GameData.gameSave.diamonds >= finishUD)
+		if (GameData.gameSave.diamonds >= finishUD[sID])
 		{
 			PlaySound(0);
-			GameData.gameSave.diamonds -= finishUD;
-			GameData.gameSave.totalGoldSpent += finishUD;
+			GameData.gameSave.diamonds -= finishUD[sID];
+			GameData.gameSave.totalGoldSpent += finishUD[sID];
 			GameData.gameSave.planeSave[planeID].upgradeState[sID] = 0;
 			GameData.gameSave.planeSave[planeID].upgradeStage[sID] += 1;
 			GameData.gameSave.planeSave[planeID].upgradeTime[sID] = 0;

@@ -639,8 +639,6 @@ public class GameControl : MonoBehaviour
 				{
 					if(mission.criticals[i] == null)
 					{
-						GameCam.target = mission.criticals[i].transform;
-						GameCam.ThirdCam.z = mission.criticals[i].deathCamZ;
 						if(mission.failText == string.Empty)
 							MissionFail(gameText.tarrDynamic[3]);
 						else
@@ -1203,7 +1201,7 @@ public class GameControl : MonoBehaviour
 		else
 			ui_weapon.text = "1";
 		
-		if(objectives[obj_index].enemy.Length > 0)
+		if(objectives[obj_index].enemy.Length > 0 && objectives[obj_index].enemy[0] != null)
 		{
 			if(player.sec_weapon == 3 && isReplay == 0 && objectives[obj_index].enemy[0].tag != "AirR" && (objectives[obj_index].type == 1 || objectives[obj_index].type == 11))
 				mark.gameObject.SetActive(true);
@@ -2268,13 +2266,13 @@ public class GameControl : MonoBehaviour
 	{
 		for(i=0; i<ui_BH.Length; i++)
 		{
-			if(ui_BH[i].color.a == 0)
+			if(ui_BH[i].color.a <= 0)
 				continue;
 			
 			Color tempC = ui_BH[i].color;
 			tempC.a = ui_BH[i].color.a - 0.01f;
 			ui_BH[i].color = tempC;
-			if(ui_BH[i].color.a == 0)
+			if(ui_BH[i].color.a <= 0)
 				ui_BH[i].gameObject.SetActive(false);
 		}
 	}
