@@ -201,7 +201,7 @@ public class MenuControl : MonoBehaviour
 			jsInterface = JSInterfaceArr[i];
 			JSInterfaceArr[i].menuControl = this;
 			JSInterfaceArr[i].gameControl = null;
-			myIAP = (MyIAPManager)JSInterfaceArr[i].gameObject.GetComponent(typeof(MyIAPManager));
+			myIAP = JSInterfaceArr[i].gameObject.GetComponent<MyIAPManager>();
 			break;
 		}}
 		if (GameData.gameSave == null)
@@ -486,7 +486,7 @@ public class MenuControl : MonoBehaviour
 		}
 		else if (fadeDir == 1 && fadeCount == 60)
 		{
-			(splashImage.GetComponent(typeof(RawImage)) as RawImage).texture = splashPics[(int)(GameData.gameSave.missionStarts % splashPics.Length)];
+			splashImage.GetComponent<RawImage>().texture = splashPics[GameData.gameSave.missionStarts % splashPics.Length];
 			splashImage.gameObject.SetActive(true);
 			
 			textTips.text = menuText.tips[tips_i];

@@ -427,7 +427,7 @@ public class GameControl : MonoBehaviour
 		{
 			BGM.volume = volume_music;
 			BGM.loop = true;
-			BGM.clip = B[(int)(GameData.gameSave.missionStarts % B.Length)];
+			BGM.clip = B[GameData.gameSave.missionStarts % B.Length];
 			if(volume_music > 0)
 				BGM.Play();
 		}
@@ -1086,7 +1086,7 @@ public class GameControl : MonoBehaviour
 		long funds = 0;
 		if(gameMode == 10)
 		{
-			funds = (long)Mathf.Pow((float)planeKills, 1.3f);
+			funds = (long)Mathf.Pow(planeKills, 1.3f);
 			funds = (long)Mathf.Clamp(funds * 400, 0, 128000);
 			
 			canvasSurvival.gameObject.SetActive(true);
@@ -1253,10 +1253,10 @@ public class GameControl : MonoBehaviour
 		fadeImage.gameObject.SetActive(true);
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsHideBanner();
+			jsInterface.jsHideBanner();
 
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowInterstitial();
+			jsInterface.jsShowInterstitial();
 		
 		if(gameMode < 10)
 			PlayerPrefs.SetInt("MenuID", 10); // go to campaign list
@@ -1289,10 +1289,10 @@ public class GameControl : MonoBehaviour
 		fadeImage.gameObject.SetActive(true);
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsHideBanner();
+			jsInterface.jsHideBanner();
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowInterstitial();
+			jsInterface.jsShowInterstitial();
 		
 		if(isReplay == 0)
 			GameData.gameSave.totalDistance += (distance/30000f);
@@ -1316,7 +1316,7 @@ public class GameControl : MonoBehaviour
 			dialogTitle.text = gameText.tarrDynamic[10];
 			dialogDesc.text = gameText.tarrDynamic[11] + fuelcost.ToString("#,##0") + gameText.tarrDynamic[12];
 			if(jsInterface)
-				(jsInterface as JSInterface).jsHideBanner();
+				jsInterface.jsHideBanner();
 			UpdateTime();
 			dialog.gameObject.SetActive(true);
 			panelTop.gameObject.SetActive(true);
@@ -1340,10 +1340,10 @@ public class GameControl : MonoBehaviour
 		fadeImage.gameObject.SetActive(true);
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsHideBanner();
+			jsInterface.jsHideBanner();
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowInterstitial();
+			jsInterface.jsShowInterstitial();
 				
 		AchievementLeaderboard();
 		
@@ -1359,7 +1359,7 @@ public class GameControl : MonoBehaviour
 		if(dial == 4) // out of fuel
 		{
 			if(jsInterface)
-				(jsInterface as JSInterface).jsHideBanner();
+				jsInterface.jsHideBanner();
 			
 			if(GameData.gameSave.fuel == GameData.maxFuel)
 			{
@@ -1402,10 +1402,10 @@ public class GameControl : MonoBehaviour
 			
 			targets[i] = objectives[obj_index].targets[i];
 			
-			hud_targets[i] = (Transform)(Instantiate(hud_target_pb));
+			hud_targets[i] = Instantiate(hud_target_pb);
 			hud_targets[i].SetParent(canvasControl.transform, false);
 			
-			radar_targets[i] = (Transform)(Instantiate(radar_target_pb));
+			radar_targets[i] = Instantiate(radar_target_pb);
 			radar_targets[i].SetParent(radar, false);
 			
 			if(targets[i].tag != "AirR")
@@ -1712,7 +1712,7 @@ public class GameControl : MonoBehaviour
 				GameCam.target = objectives[index].enemy[0];
 			else
 				GameCam.target = player.transform;
-			GameCam.GetComponent<Camera>().fieldOfView = (float)objectives[index].radius;
+			GameCam.GetComponent<Camera>().fieldOfView = objectives[index].radius;
 			
 			GameCam.CamSet = false;
 			GameCam.newTargetPosition = objectives[index].initTrans.position;
@@ -1848,7 +1848,7 @@ public class GameControl : MonoBehaviour
 			for(i=0; i<survivalWaves[waveClamp].enemyCount; i++)
 			{
 				objAI = null;
-				objAI = (Airplane)Instantiate(airplanes[survivalWaves[waveClamp].planeID[i]], mission.enemyTrans[survivalWaves[waveClamp].transID[i]].position, mission.enemyTrans[survivalWaves[waveClamp].transID[i]].rotation);
+				objAI = Instantiate(airplanes[survivalWaves[waveClamp].planeID[i]], mission.enemyTrans[survivalWaves[waveClamp].transID[i]].position, mission.enemyTrans[survivalWaves[waveClamp].transID[i]].rotation);
 				objAI.isAI = true;
 				
 				if(survivalWaves[waveClamp].ai_strenth[i] == 0) // predictable ai
@@ -2292,7 +2292,7 @@ public class GameControl : MonoBehaviour
 		AudioListener.pause = true;
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowBanner();
+			jsInterface.jsShowBanner();
 	}
 	
 	public virtual void ResumeGame()
@@ -2316,7 +2316,7 @@ public class GameControl : MonoBehaviour
 		}
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsHideBanner();
+			jsInterface.jsHideBanner();
 	}
 	
 	public virtual void PauseTime()
@@ -2345,10 +2345,10 @@ public class GameControl : MonoBehaviour
 		fadeImage.gameObject.SetActive(true);
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsHideBanner();
+			jsInterface.jsHideBanner();
 		
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowInterstitial();
+			jsInterface.jsShowInterstitial();
 		
 		if(gameMode < 10)
 			PlayerPrefs.SetInt("MenuID", 10); // go to campaign list
@@ -2391,7 +2391,7 @@ public class GameControl : MonoBehaviour
 		{
 			panelTop.gameObject.SetActive(false);
 			if(jsInterface)
-				(jsInterface as JSInterface).jsShowBanner();
+				jsInterface.jsShowBanner();
 		}
 	}
 	
@@ -2423,7 +2423,7 @@ public class GameControl : MonoBehaviour
 	public virtual void ShowRewardedAd()
 	{
 		if(jsInterface)
-			(jsInterface as JSInterface).jsShowReward();
+			jsInterface.jsShowReward();
 	}
 	
 	public virtual void HandleReward()
