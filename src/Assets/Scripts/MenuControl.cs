@@ -365,9 +365,8 @@ public class MenuControl : MonoBehaviour
 		}
 		lastXY = Input.mousePosition;
 		
-		float rotOrbitY = Orbit.position.y + 0.02f * (player.GroundOffset.y - Orbit.position.y);
 		Vector3 orbitPos = Orbit.position;
-		orbitPos.y = rotOrbitY;
+		orbitPos.y = Orbit.position.y + 0.02f * (player.GroundOffset.y - Orbit.position.y);
 		Orbit.position = orbitPos;
 		Vector3 angles = Orbit.eulerAngles;
 		angles.y += orbitXY.x;
@@ -894,9 +893,8 @@ public class MenuControl : MonoBehaviour
 		for (i=0; i<6; i++) {
 			dotsScene[i] = Instantiate(sceneDot);
 			dotsScene[i].transform.SetParent(canvasScene, false);
-			int j = 20 * (i * 2 - 6 + 1);
 			Vector3 dotPos = dotsScene[i].transform.localPosition;
-			dotPos.x = j;
+			dotPos.x = 20 * (i * 2 - 6 + 1);
 			dotsScene[i].transform.localPosition = dotPos;
 			if (GameData.gameSave.sceneUnlock[i] == 1) {
 				imageScene[i].sprite = picsScene[i];
@@ -1041,9 +1039,8 @@ public class MenuControl : MonoBehaviour
 		for (i=0; i<GameData.campaignData[gameMode].missionData.Length; i++) {
 			dotsMission[i] = Instantiate(hangerDot);
 			dotsMission[i].transform.SetParent(canvasMission, false);
-			int j = 20 * (i * 2 - GameData.campaignData[gameMode].missionData.Length + 1);
 			Vector3 dotPos = dotsMission[i].transform.localPosition;
-			dotPos.x = j;
+			dotPos.x = 20 * (i * 2 - GameData.campaignData[gameMode].missionData.Length + 1);
 			dotsMission[i].transform.localPosition = dotPos;
 			if (missionPassed == 0 && GameData.gameSave.campaignSave[gameMode].missionState[i] == 0)
 				missionID[gameMode] = i;
@@ -1396,9 +1393,8 @@ public class MenuControl : MonoBehaviour
 			for (i=0; i<hangerPlanes.Length; i++) {
 				dots[i] = Instantiate(hangerDot);
 				dots[i].transform.SetParent(menuPlane, false);
-				int j = 20 * (i * 2 - hangerPlanes.Length + 1);
 				Vector3 dotPos = dots[i].transform.localPosition;
-				dotPos.x = j;
+				dotPos.x = 20 * (i * 2 - hangerPlanes.Length + 1);
 				dots[i].transform.localPosition = dotPos;
 			}
 				

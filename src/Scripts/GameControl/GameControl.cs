@@ -359,21 +359,16 @@ public class GameControl : MonoBehaviour
 		// as of now, calibration is not in the game
 		
 		// initiate touch controls' layout
-		float dx = 0.8f;
 		Vector3 tempScale = ui_throttle.transform.localScale;
-		tempScale.x = dx;
+		tempScale.x = 0.8f;
 		ui_throttle.transform.localScale = tempScale;
-		float dy = 0.8f;
 		tempScale = ui_throttle.transform.localScale;
-		tempScale.y = dy;
+		tempScale.y = 0.8f;
 		ui_throttle.transform.localScale = tempScale;
 		RectTransform throttleRect = ui_throttle.GetComponent<RectTransform>();
-		int ax = 1;
-		throttleRect.anchorMin = new Vector2(ax, throttleRect.anchorMin.y);
-		int bx = 1;
-		throttleRect.anchorMax = new Vector2(bx, throttleRect.anchorMax.y);
-		int cx = 1;
-		throttleRect.pivot = new Vector2(cx, throttleRect.pivot.y);
+		throttleRect.anchorMin = new Vector2(1, throttleRect.anchorMin.y);
+		throttleRect.anchorMax = new Vector2(1, throttleRect.anchorMax.y);
+		throttleRect.pivot = new Vector2(1, throttleRect.pivot.y);
 		throttleRect.offsetMin = new Vector2(-135, throttleRect.offsetMin.y);
 		throttleRect.offsetMax = new Vector2(-15, throttleRect.offsetMax.y);
 		throttleRect.offsetMin = new Vector2(throttleRect.offsetMin.x, 30);
@@ -514,7 +509,7 @@ public class GameControl : MonoBehaviour
 	{
 		Quaternion rotation = new Quaternion();
 		float abs = 0;
-		float rmin = new float(); 
+		float rmin;
 		
 		
 		rmin = 1.0f;
@@ -1062,15 +1057,13 @@ public class GameControl : MonoBehaviour
 		objectives[0].initTrans.position = player.transform.position;
 		if(objectives[0].initTrans.position.y < 1000f)
 		{
-			int temp = 1000;
 			Vector3 tempP = objectives[0].initTrans.position;
-			tempP.y = temp;
+			tempP.y = 1000;
 			objectives[0].initTrans.position = tempP;
 		}
 		
-		int temp2 = 100;
 		Vector3 tempS = objectives[0].initTrans.localScale;
-		tempS.z = temp2;
+		tempS.z = 100;
 		objectives[0].initTrans.localScale = tempS;
 		
 		UpdateTime();
@@ -1141,7 +1134,6 @@ public class GameControl : MonoBehaviour
 	
 	public virtual void OnGUI()
 	{
-		bool active = true;
 			ui_speed.text = player.knots.ToString();
 			ui_alt.text = player.feet.ToString();
 			
@@ -1153,7 +1145,7 @@ public class GameControl : MonoBehaviour
 			if(player.height > 4 && player.knots < 60 && !ui_stall.gameObject.activeSelf)
 				ui_stall.gameObject.SetActive(true);
 			else if(player.height < 4 || player.knots > 70)
-			if(ui_stall.gameObject.activeSelf == active)
+			if(ui_stall.gameObject.activeSelf)
 				ui_stall.gameObject.SetActive(false);
 	}
 	
@@ -1847,7 +1839,6 @@ public class GameControl : MonoBehaviour
 			objectives[index].enemy = new Transform[survivalWaves[waveClamp].enemyCount];
 			for(i=0; i<survivalWaves[waveClamp].enemyCount; i++)
 			{
-				objAI = null;
 				objAI = Instantiate(airplanes[survivalWaves[waveClamp].planeID[i]], mission.enemyTrans[survivalWaves[waveClamp].transID[i]].position, mission.enemyTrans[survivalWaves[waveClamp].transID[i]].rotation);
 				objAI.isAI = true;
 				
@@ -1954,10 +1945,9 @@ public class GameControl : MonoBehaviour
 				temp1 = player.GroundOffset;
 				player.SetGearDown(); 
 				player.transform.position += temp1.y * Vector3.up + temp1.z * player.transform.forward;
-				float temp3 = player.transform.eulerAngles.x + player.GroundOffset.x;
-				Vector3 temp4 = player.transform.eulerAngles;
-				temp4.x = temp3;
-				player.transform.eulerAngles = temp4;
+				Vector3 planeAngles = player.transform.eulerAngles;
+				planeAngles.x = player.transform.eulerAngles.x + player.GroundOffset.x;
+				player.transform.eulerAngles = planeAngles;
 			}
 			
 			if(index != 0) // fade if not the first mission
@@ -2033,16 +2023,14 @@ public class GameControl : MonoBehaviour
 			objectives[0].initTrans.position = player.transform.position;
 			if(objectives[0].initTrans.position.y < 1000f)
 			{
-				int temp3 = 1000;
-				Vector3 temp4 = objectives[0].initTrans.position;
-				temp4.y = temp3;
-				objectives[0].initTrans.position = temp4;
+				Vector3 tempP = objectives[0].initTrans.position;
+				tempP.y = 1000;
+				objectives[0].initTrans.position = tempP;
 			}
 			
-			int temp5 = 100;
-			Vector3 temp6 = objectives[0].initTrans.localScale;
-			temp6.z = temp5;
-			objectives[0].initTrans.localScale = temp6;
+			Vector3 tempS = objectives[0].initTrans.localScale;
+			tempS.z = 100;
+			objectives[0].initTrans.localScale = tempS;
 			
 			BGM.volume = 0.75f;
 			BGM.loop = false;
@@ -2203,9 +2191,8 @@ public class GameControl : MonoBehaviour
 				hudObj.localEulerAngles = tempE;
 				hudObj.GetComponent<Image>().sprite = hud_sprites[1];
 				
-				float tempa = Mathf.Clamp((targetDist-300)*0.0025f, 0, 0.66f);
 				Color tempC = hudObj.GetComponent<Image>().color;
-				tempC.a = tempa;
+				tempC.a = Mathf.Clamp((targetDist-300)*0.0025f, 0, 0.66f);
 				hudObj.GetComponent<Image>().color = tempC;
 				
 				// settings for health bars, air and ground
@@ -2214,14 +2201,12 @@ public class GameControl : MonoBehaviour
 					hudObj.transform.GetChild(0).gameObject.SetActive(true);
 					hudObj.transform.GetChild(1).gameObject.SetActive(true);
 					
-					float tempb = 1.0f*target.GetComponent<Target>().blood/target.GetComponent<Target>().fullblood;
 					Vector3 tempS = hudObj.transform.GetChild(1).localScale;
-					tempS.x = tempb;
+					tempS.x = 1.0f*target.GetComponent<Target>().blood/target.GetComponent<Target>().fullblood;
 					hudObj.transform.GetChild(1).localScale = tempS;
 					
-					float tempc = 1-hudObj.transform.GetChild(1).localScale.x;
 					Vector3 tempS2 = hudObj.transform.GetChild(0).localScale;
-					tempS2.x = tempc;
+					tempS2.x = 1-hudObj.transform.GetChild(1).localScale.x;
 					hudObj.transform.GetChild(0).localScale = tempS2;
 				}
 				
@@ -2375,7 +2360,7 @@ public class GameControl : MonoBehaviour
 		mm = (int)(ss_f / 60);
 		ss_f -= mm*60;
 		
-		ss = (int)(ss_f / 1);
+		ss = (int)ss_f;
 		ss_f -= ss;
 		
 		if(mm <= 60)
@@ -2460,10 +2445,8 @@ public class GameControl : MonoBehaviour
 	{
 		long fuelTrailTicks;
 		long iter;
-		System.TimeSpan tempTime;
 		
 		fuelTrailTicks = (System.DateTime.UtcNow.Ticks - GameData.gameSave.fuelTime);
-		tempTime = new System.TimeSpan(-fuelTrailTicks);
 
 		if(fuelTrailTicks > 0)
 		{
