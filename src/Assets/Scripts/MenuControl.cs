@@ -1066,9 +1066,9 @@ public class MenuControl : MonoBehaviour
 	public virtual void UpdateReward ()
 	{
 		int i;
-		int j = 0;
-		int k = 0;
-		int e;
+		int percent = 0;
+		int gold = 0;
+		int nextState;
 		
 		if (rewardState == 1)
 		{
@@ -1088,32 +1088,32 @@ public class MenuControl : MonoBehaviour
 		{
 			if (rewardCount > 30)
 			{
-				e = 0;
+				nextState = 0;
 				for (i=0; i<GameData.goldReward.Length; i++) {
 					if (GameData.goldReward[i].gameMode == gameMode
 					 && GameData.goldReward[i].missionID == missionsPassed - 1) {
-						j = GameData.goldReward[i].percent;
-						k = GameData.goldReward[i].gold;
+						percent = GameData.goldReward[i].percent;
+						gold = GameData.goldReward[i].gold;
 						imageRewardCampaign.sprite = picsCampaign[gameMode];
-						e = 4;
+						nextState = 4;
 						break;
 					}
 				}
-				for (i=0; e != 4 && i<GameData.sceneUnlock.Length; i++) {
+				for (i=0; nextState != 4 && i<GameData.sceneUnlock.Length; i++) {
 					if (GameData.sceneUnlock[i].gameMode == gameMode
 					 && GameData.sceneUnlock[i].missionID == missionsPassed - 1) {
 						GameData.gameSave.sceneUnlock[i] = 1;
-						e = 5;
+						nextState = 5;
 						break;
 					}
 				}
-				if (e == 4)
+				if (nextState == 4)
 				{
-					GameData.gameSave.diamonds += k;
-					GameData.gameSave.totalGoldEarned += k;
+					GameData.gameSave.diamonds += gold;
+					GameData.gameSave.totalGoldEarned += gold;
 					dialogTitle.text = menuText.tarrDynamic[23];
-					textRewardPercent.text = j + menuText.tarrDynamic[24];
-					textRewardGold.text = k.ToString();
+					textRewardPercent.text = percent + menuText.tarrDynamic[24];
+					textRewardGold.text = gold.ToString();
 					dialogDesc.text = "";
 					dialog.gameObject.SetActive(true);
 					PlaySound(3);
@@ -1124,7 +1124,7 @@ public class MenuControl : MonoBehaviour
 	        		PlayerPrefs.SetInt("MissionPassed", 0);
 					GameData.SaveGame();
 				}
-				else if (e == 5)
+				else if (nextState == 5)
 				{
 					dialogTitle.text = menuText.tarrDynamic[25];
 					imageSceneUnlocked.sprite = picsScene[i];
@@ -1198,16 +1198,16 @@ public class MenuControl : MonoBehaviour
 		{
 			if (rewardCount > 30)
 			{
-				e = 0;
+				nextState = 0;
 				for (i=0; i<GameData.sceneUnlock.Length; i++) {
 					if (GameData.sceneUnlock[i].gameMode == gameMode
 					 && GameData.sceneUnlock[i].missionID == missionsPassed - 1) {
 						GameData.gameSave.sceneUnlock[i] = 1;
-						e = 5;
+						nextState = 5;
 						break;
 					}
 				}
-				if (e == 5)
+				if (nextState == 5)
 				{
 					dialogTitle.text = menuText.tarrDynamic[25];
 					imageSceneUnlocked.sprite = picsScene[i];

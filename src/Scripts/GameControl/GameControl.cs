@@ -508,7 +508,7 @@ public class GameControl : MonoBehaviour
 	public virtual void UpdateLock()
 	{
 		Quaternion rotation = new Quaternion();
-		float abs = 0;
+		float angle = 0;
 		float rmin;
 		
 		
@@ -533,13 +533,13 @@ public class GameControl : MonoBehaviour
 			leadTime = targetDist * 0.001f; // get lead time w/ distance/present speed of bullet
 			leadPos = targets[i].position + leadTime * targets[i].GetComponent<Rigidbody>().velocity; // get lead pos w/ velocity
 			rotation = Quaternion.LookRotation(leadPos-player.transform.position, player.transform.up);
-			abs = Quaternion.Angle(player.transform.rotation, rotation);
-			if(abs >= rmin)
+			angle = Quaternion.Angle(player.transform.rotation, rotation);
+			if(angle >= rmin)
 				continue;
 			
 			gunLock = true;
 			lockRotation = rotation;
-			rmin = abs;
+			rmin = angle;
 			GUI_cross.GetComponent<Image>().color = Color.red;
 			
 		}
@@ -944,8 +944,8 @@ public class GameControl : MonoBehaviour
 					}
 					else
 					{
-						int temp = survivalWaves.Length - mission.waveRepeat;
-						waveClamp = (wave - temp) % mission.waveRepeat + temp;
+						int firstRepeat = survivalWaves.Length - mission.waveRepeat;
+						waveClamp = (wave - firstRepeat) % mission.waveRepeat + firstRepeat;
 					}
 					obj_index--;
 					ObjInit(obj_index);
@@ -1514,7 +1514,7 @@ public class GameControl : MonoBehaviour
 		long bonus;
 		int j;
 		
-		Vector3 temp1;
+		Vector3 tmpOffset;
 		
 		// clear the info text
 		if(objectives[index].timeLimit == -1)
@@ -1942,9 +1942,9 @@ public class GameControl : MonoBehaviour
 			}
 			else if(objectives[index].gearState == 2)
 			{
-				temp1 = player.GroundOffset;
+				tmpOffset = player.GroundOffset;
 				player.SetGearDown(); 
-				player.transform.position += temp1.y * Vector3.up + temp1.z * player.transform.forward;
+				player.transform.position += tmpOffset.y * Vector3.up + tmpOffset.z * player.transform.forward;
 				Vector3 planeAngles = player.transform.eulerAngles;
 				planeAngles.x = player.transform.eulerAngles.x + player.GroundOffset.x;
 				player.transform.eulerAngles = planeAngles;
@@ -2505,7 +2505,7 @@ public class GameControl : MonoBehaviour
 	
 	public virtual void AchievementLeaderboard()
 	{
-		bool ButtonPressed;
+		bool campaignDone;
 		
 		if(isReplay != 0)
 			return;
@@ -2514,44 +2514,44 @@ public class GameControl : MonoBehaviour
 			return;
 		
 		// Operation
-		ButtonPressed = true;
+		campaignDone = true;
 		for(i=0; i<GameData.gameSave.campaignSave[0].missionState.Length; i++)
 		{
 			if(GameData.gameSave.campaignSave[0].missionState[i] != 1)
 			{
-				ButtonPressed = false;
+				campaignDone = false;
 				break;
 			}
 		}
-		if(ButtonPressed)
+		if(campaignDone)
 			Social.ReportProgress ("ACHIEVEMENT_OPERATION_ID", 100.0, (bool success) => {
 					// handle success or failure
 				});
 		// Zero Risk
-		ButtonPressed = true;
+		campaignDone = true;
 		for(i=0; i<GameData.gameSave.campaignSave[1].missionState.Length; i++)
 		{
 			if(GameData.gameSave.campaignSave[1].missionState[i] != 1)
 			{
-				ButtonPressed = false;
+				campaignDone = false;
 				break;
 			}
 		}
-		if(ButtonPressed)
+		if(campaignDone)
 			Social.ReportProgress ("ACHIEVEMENT_ZERO_RISK_ID", 100.0, (bool success) => {
 					// handle success or failure
 				});
 		// Survival
-		ButtonPressed = true;
+		campaignDone = true;
 		for(i=0; i<GameData.gameSave.campaignSave[2].missionState.Length; i++)
 		{
 			if(GameData.gameSave.campaignSave[2].missionState[i] != 1)
 			{
-				ButtonPressed = false;
+				campaignDone = false;
 				break;
 			}
 		}
-		if(ButtonPressed)
+		if(campaignDone)
 			Social.ReportProgress ("ACHIEVEMENT_SURVIVAL_ID", 100.0, (bool success) => {
 					// handle success or failure
 				});
